@@ -70,7 +70,7 @@ namespace TextFormatFlagsUtil
 					return;
 			}
 
-			Refresh();
+			tableLayoutPanel1.Refresh();
 		}
 
 		/// <summary>
@@ -354,7 +354,7 @@ namespace TextFormatFlagsUtil
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			this.AutoSize = true;
+			this.AutoSize = false;
 			this.ClientSize = new System.Drawing.Size(279, 185);
 			this.Controls.Add(this.tableLayoutPanel1);
 			this.Name = "SurfaceForm";
