@@ -93,11 +93,11 @@ namespace TextFormatFlagsUtil
 
 				if (useBindingBox)
 				{
-					calcSize = TextRenderer.MeasureText(e.Graphics as IDeviceContext, drawingText, drawingFont, calcSize, flags);
+					calcSize = TextRenderer.MeasureText(e.Graphics, drawingText, drawingFont, calcSize, flags);
 				}
 				else
 				{
-					calcSize = TextRenderer.MeasureText(e.Graphics as IDeviceContext, drawingText, drawingFont,
+					calcSize = TextRenderer.MeasureText(e.Graphics, drawingText, drawingFont,
 						new Size(int.MaxValue, drawingFont.Height), flags);
 				}
 
@@ -115,12 +115,12 @@ namespace TextFormatFlagsUtil
 
 			if (useBindingBox)
 			{
-				TextRenderer.DrawText(e.Graphics as IDeviceContext, drawingText, drawingFont, rect,
+				TextRenderer.DrawText(e.Graphics, drawingText, drawingFont, rect,
 					SystemColors.WindowText, Color.Empty, flags);
 			}
 			else
 			{
-				TextRenderer.DrawText(e.Graphics as IDeviceContext, drawingText, drawingFont, new Point(rect.X, rect.X),
+				TextRenderer.DrawText(e.Graphics, drawingText, drawingFont, new Point(rect.X, rect.X),
 					SystemColors.WindowText, Color.Transparent, flags);
 			}
 		}
